@@ -1,0 +1,7 @@
+namespace Stores {
+
+    public enum InputTriggerState {
+        Pressed,
+        Release
+    }
+}
