@@ -21,7 +21,7 @@ public class MenuPresenter : Singleton<MenuPresenter> {
     }
 
     public void CommitHighScore( GameCode code ) {
-        if( score > PlayerPrefs.GetInt( HighScoreKey( code ) ) ) {
+        if( score > highScore ) {
             highScore = score;
             PlayerPrefs.SetInt( HighScoreKey( code ), score );
         }
