@@ -96,7 +96,7 @@ public abstract class GameBase : MonoBehaviour {
                 timeUpdateIntervalModded = Mathf.Clamp( timeUpdateInterval - x*0.05f, 0.05f,1 );
                 Debug.Log( "level: "+ x );
                 Debug.Log( "m_dropIntervalModded: "+ timeUpdateIntervalModded );
-            });
+            }).AddTo( disposables );
 
         // full original board from gameManager
         m_gameBoard = GameManager.Instance.GetGameBoard();
@@ -352,7 +352,8 @@ public abstract class GameBase : MonoBehaviour {
     }
 
     protected virtual void OnDestroy() {
-        // Only disposables is disposed here; gameLoopDisposables is cleared only by GameOver.
+        // Both sets are disposed here, so a destroyed game leaves no loop or input behind.
         disposables.Dispose();
+        gameLoopDisposables.Dispose();
     }     
 }

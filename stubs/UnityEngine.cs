@@ -88,6 +88,7 @@ namespace UnityEngine {
             if (!Engine.Step(stack)) Engine.routines.Add(stack);
         }
         public static void Destroy(GameObject obj) {
+            foreach (var b in Engine.behaviours.FindAll(b => b.gameObject == obj)) Engine.Call(b, "OnDestroy");
             Engine.objects.Remove(obj);
             Engine.behaviours.RemoveAll(b => b.gameObject == obj);
         }

@@ -66,6 +66,13 @@ public class GameTests {
         Menu.LevelStream.OnNext( 12 );          // 0.5 - 0.6, clamped to 0.05 s: each third frame
         Drive( 1 );
         Assert.Equal( 1, EnemyRows[0] );
+
+        // a destroyed game neither ticks nor follows the level
+        MonoBehaviour.Destroy( Scene.Racing.gameObject );
+        MonoBehaviour.Destroy( Scene.BrickShooter.gameObject );
+        Scene.Wait( 1 );
+        Assert.Equal( 1, EnemyRows[0] );
+        Assert.False( Menu.LevelStream.HasObservers );
     }
 
     [Fact]
