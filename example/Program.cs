@@ -47,7 +47,7 @@ public static class Program {
         var menu = Singleton<MenuPresenter>.Instance;
         var enemies = Scene.EnemySpawner.GetEnemyList().Select( Position );
         return string.Format( "[{0:0.00}s] game={1} over={2} paused={3} car={4} enemies=[{5}] score={6} high={7}",
-            UnityEngine.Time.time, GameManager.Instance.InMainMenu ? "menu" : game.getName(), game != null && game.IsGameOVer,
+            UnityEngine.Time.time, GameManager.Instance.InMainMenu ? "menu" : game.getName(), game != null && game.IsGameOver,
             menu.IsPauseShown, Position( Scene.Car ), string.Join( " ", enemies ), menu.GetScore(), menu.GetHighScore() );
     }
 

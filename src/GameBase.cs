@@ -29,7 +29,7 @@ public abstract class GameBase : MonoBehaviour {
     protected Board m_gameBoard;
     protected int board_w, board_h;
 
-    public bool IsGameOVer{ get; set; }
+    public bool IsGameOver{ get; set; }
     public bool IsGamePaused{ get; set; }
     private float timeUpdateIntervalModded;
 
@@ -107,7 +107,7 @@ public abstract class GameBase : MonoBehaviour {
         board_h = m_gameBoard.height - m_gameBoard.header;
 
         // init game
-        IsGameOVer = true;
+        IsGameOver = true;
     }
 
      IEnumerator ClearActiveGameLayer() {
@@ -134,7 +134,7 @@ public abstract class GameBase : MonoBehaviour {
         
         introLayer.SetActive(false);
         gameObject.SetActive(true);
-        IsGameOVer = false;
+        IsGameOver = false;
         IsGamePaused = false;
         Singleton<MenuPresenter>.Instance.SetPauseState(false);
         
@@ -293,7 +293,7 @@ public abstract class GameBase : MonoBehaviour {
         // Pause is cleared so the game-over animation and the next start do not inherit a paused
         // state.
         IsGamePaused = false;
-        IsGameOVer = true;
+        IsGameOver = true;
         
         // เรียก GameOver ของ Section นี้
         yield return AnimateGameOverBase();

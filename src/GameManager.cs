@@ -36,7 +36,7 @@ public class GameManager : Singleton<GameManager> {
 
     // a second call before the game starts again does nothing
     public void ForceGameOver() {
-        if( currentGame == null || currentGame.IsGameOVer ) {
+        if( currentGame == null || currentGame.IsGameOver ) {
             return;
         }
         StartCoroutine( currentGame.GameOver() );

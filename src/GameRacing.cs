@@ -48,7 +48,7 @@ public class GameRacing : GameBase
 
     void MoveUp() {
         // move song road
-        if( IsGameOVer || IsGamePaused ) {
+        if( IsGameOver || IsGamePaused ) {
             return;
         }
         
@@ -69,7 +69,7 @@ public class GameRacing : GameBase
     /// </summary>
     void CheckGameOver() {
         
-        if( IsGameOVer ) {
+        if( IsGameOver ) {
             return;
         }
 

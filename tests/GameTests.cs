@@ -48,13 +48,13 @@ public class GameTests {
     [Fact]
     public void StartingAGameShowsItsLayerAndIsRefusedDuringGameOver() {
         StartRacing();
-        Assert.False( Scene.Racing.introLayer.activeSelf || Scene.Racing.IsGameOVer );
+        Assert.False( Scene.Racing.introLayer.activeSelf || Scene.Racing.IsGameOver );
         Assert.True( Scene.Racing.activeGameLayer.activeSelf );
         Assert.Equal( "StartGame GameName=Racing", LastEvent );
 
         Manager.ForceGameOver();
         Manager.StartGame( Scene.BrickShooter );
-        Assert.True( Scene.BrickShooter.IsGameOVer );
+        Assert.True( Scene.BrickShooter.IsGameOver );
     }
 
     [Fact]
@@ -134,9 +134,9 @@ public class GameTests {
 
         SteerTo( false );
         Press( "UP", 13 );
-        Assert.False( Scene.Racing.IsGameOVer );
+        Assert.False( Scene.Racing.IsGameOver );
         SteerTo( true );
-        Assert.True( Scene.Racing.IsGameOVer );
+        Assert.True( Scene.Racing.IsGameOver );
     }
 
     [Fact]
@@ -144,9 +144,9 @@ public class GameTests {
         StartRacing();
         SteerTo( true );
         Press( "UP", 12 );
-        Assert.False( Scene.Racing.IsGameOVer );    // touching only
+        Assert.False( Scene.Racing.IsGameOver );    // touching only
         Press( "UP" );
-        Assert.True( Scene.Racing.IsGameOVer );
+        Assert.True( Scene.Racing.IsGameOver );
     }
 
     [Theory]
