@@ -74,10 +74,9 @@ public abstract class GameBase : MonoBehaviour {
 
         if( !IsGamePaused ) {
             Debug.Log( "Check for show ads here" );
-            // Random.Range with ints excludes the upper bound, so num is 1 or 2 and an ad is
+            // Random.Range with ints excludes the upper bound, so it returns 1 or 2 and an ad is
             // requested on about half of the pauses.
-            var num = UnityEngine.Random.Range(1,3);
-            if( num == 1 ) {
+            if( UnityEngine.Random.Range(1,3) == 1 ) {
                 GameManager.Instance.ShowAd();    
             }           
         }
@@ -311,8 +310,8 @@ public abstract class GameBase : MonoBehaviour {
         // fibase analytic events
         var GameOverParameters = new Parameter[] {
             new Parameter("GameName",GetGameCode().ToString()),
-            new Parameter("Score",(long)score),
-            new Parameter("HighScore", (long)Singleton<MenuPresenter>.Instance.GetHighScore() )
+            new Parameter("Score",score),
+            new Parameter("HighScore", Singleton<MenuPresenter>.Instance.GetHighScore() )
         };
         // Score is read before ResetScore so the analytics event reports the finished run, not
         // zero.

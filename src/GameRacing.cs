@@ -73,14 +73,9 @@ public class GameRacing : GameBase
             return;
         }
 
-        // get enemy list
-        var listEnemy = spawnerEnemy.GetEnemyList();
-
         // get enemy rect
-        foreach( var enemy in listEnemy ) {
-            var enemyRect = enemy.GetBoundRect();
-            
-            if( Util.Intersecting( enemyRect, playerRect ) ) {
+        foreach( var enemy in spawnerEnemy.GetEnemyList() ) {
+            if( Util.Intersecting( enemy.GetBoundRect(), playerRect ) ) {
                 // There is no break, so ForceGameOver can be called once per overlapping enemy in
                 // the same check.
                 GameManager.Instance.ForceGameOver();
