@@ -94,7 +94,7 @@ public abstract class GameBase : MonoBehaviour {
                 // level start change  timeUpdateIntervalModded low speed
                 timeUpdateIntervalModded = Mathf.Clamp( timeUpdateInterval - x*0.05f, 0.05f,1 );
                 Debug.Log( "level: "+ x );
-                Debug.Log( "m_dropIntervalModded: "+ timeUpdateIntervalModded );
+                Debug.Log( "timeUpdateIntervalModded: "+ timeUpdateIntervalModded );
             }).AddTo( disposables );
 
         // full original board from gameManager
